@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -150,9 +148,28 @@ namespace MissileCommand
               brush2);
     }
 
+    /// <summary>
+    /// City n of four on the ground strip of a canvas of the given size, 40 wide and 30 high with
+    /// its bottom at height - 20: cities 1 and 2 in two equal slots left of the launcher mound
+    /// (width / 2 +- 40), cities 3 and 4 in two right of it, each centred in its slot.
+    /// </summary>
+    public City(double width, double height, int n)
+      : this((n <= 2 ? 0 : width / 2 + 40) + (width / 2 - 40) / 2 * ((n - 1) % 2) + ((width / 2 - 40) / 2 - 40) / 2,
+             height - 20 - 30, 40, 30)
+    {
+    }
+
     public Canvas Control
     {
       get { return canvas; }
+    }
+
+    /// <summary>
+    /// True where x lies in the city's width, the same half-open range IsHit uses.
+    /// </summary>
+    public bool Contains(double x)
+    {
+      return IsHit(x, y);
     }
 
     public bool IsHit(double d, double e)

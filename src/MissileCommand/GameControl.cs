@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using Microsoft.FSharp.Collections;
@@ -253,7 +251,7 @@ namespace MissileCommand
             }
             foreach (var m in missileParts.Item1)
             {
-                m.Item2.Update(m.Item3.Current);
+                m.Item2.Update(m.Item3.Current.Item1, m.Item3.Current.Item2);
             }
 
             var exploding = FSharpList<MissileEntry>.Empty;
@@ -266,7 +264,7 @@ namespace MissileCommand
                 bool arrived = position.Equals(m.Item1);
                 // Only bombs can be intercepted, and a bomb is hit when it lies within the current
                 // radius of any live blast, such as a radius of 30 at distance 25.
-                bool intercepted = m.Item2.Bomb && explosions.Any(x =>
+                bool intercepted = m.Item2.IsBomb && explosions.Any(x =>
                 {
                     double dx = position.Item1 - x.Item1.Item1;
                     double dy = position.Item2 - x.Item1.Item2;
@@ -275,7 +273,7 @@ namespace MissileCommand
                 if (arrived || intercepted)
                 {
                     exploding = FSharpList<MissileEntry>.Cons(m, exploding);
-                    if (arrived && m.Item2.Bomb)
+                    if (arrived && m.Item2.IsBomb)
                     {
                         // One bomb can destroy every city whose range contains the landing x, and
                         // the same city can be added more than once.
@@ -301,7 +299,7 @@ namespace MissileCommand
             missiles = flying;
             // Only intercepted bombs score, at 10 points each; a bomb that reaches its target
             // scores nothing.
-            score = score + 10 * exploding.Count(m => m.Item2.Bomb && !m.Item3.Current.Equals(m.Item1));
+            score = score + 10 * exploding.Count(m => m.Item2.IsBomb && !m.Item3.Current.Equals(m.Item1));
 
             foreach (var c in hitCities)
             {
