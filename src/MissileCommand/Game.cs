@@ -49,24 +49,25 @@ namespace MissileCommand
     }
 
     /// <summary>
-    /// Yields 4000 points, one per step, each v*time along a fixed angle from (x1, y1); velocity
-    /// 0.5 puts step 100 at 50 units out. Only the direction of (x2, y2) matters, not its distance.
+    /// Yields one point per step, each v*time from (x1, y1) towards (x2, y2); velocity 0.5 puts
+    /// step 100 at 50 units out. The steps stop once the distance is covered, and the last point
+    /// is (x2, y2) itself.
     /// </summary>
     static public IEnumerable<Tuple<double, double>> Path(double x1, double y1, double x2, double y2, double velocity)
     {
       var v = velocity;
-      var maxTime = 4000;
       var dx = x2 - x1;
       var dy = y2 - y1;
+      var maxTime = Math.Sqrt(dx * dx + dy * dy) / v;
       var time = 0.0;
-      // With dx zero the double division gives an infinity (or NaN when dy is also zero), so Atan
-      // yields a vertical angle or NaN.
-      double alpha = Math.Atan(dy / dx);
+      // Atan2 keeps the side of (x2, y2), dx zero included, and gives 0 when both are zero.
+      double alpha = Math.Atan2(dy, dx);
       while (time < maxTime) 
       {
         yield return new Tuple<double, double>(x1 + v * time * Math.Cos(alpha), y1 + v * time * Math.Sin(alpha));
         time += 1;
       }
+      yield return new Tuple<double, double>(x2, y2);
     }
   }
 
