@@ -11,15 +11,15 @@ namespace MissileCommand
     {
         internal static readonly Random Random = new Random();
 
-        // A dark night sky, deep blue at the top fading towards the ground.
+        // A dark night sky, from near black to deep blue.
         internal static readonly LinearGradientBrush SkyBrush = gradient(Color.FromArgb(255, 0, 0, 16), Color.FromArgb(255, 16, 32, 96));
 
         internal static readonly SolidColorBrush SandBrush = new SolidColorBrush(Color.FromArgb(255, 194, 178, 128));
 
-        // Bomb trails, red fading in towards the bomb.
+        // Bomb trails, from clear to red.
         internal static readonly LinearGradientBrush DownBrush = gradient(Color.FromArgb(0, 255, 0, 0), Color.FromArgb(255, 255, 0, 0));
 
-        // The player's missile trails, green fading in towards the tip.
+        // The player's missile trails, from clear to green.
         internal static readonly LinearGradientBrush UpBrush = gradient(Color.FromArgb(0, 0, 255, 0), Color.FromArgb(255, 0, 255, 0));
 
         internal static readonly Brush MissileBrush = new SolidColorBrush(Colors.White);
