@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using EventBridges;
 namespace MissileCommand
 {
     /// <summary>
@@ -32,9 +31,9 @@ namespace MissileCommand
         /// </summary>
         public static PointCollection toPoints(IEnumerable<Tuple<double, double>> xys)
         {
-            PointCollection point_collection1 = new PointCollection();
-            SeqModule.Iterate<Tuple<double, double>>((FSharpFunc<Tuple<double, double>, Unit>) new Resources.PointAdder(point_collection1), xys);
-            return point_collection1;
+            PointCollection points = new PointCollection();
+            SeqModule.Iterate<Tuple<double, double>>(new Resources.PointAdder(points), xys);
+            return points;
         }
 
 
@@ -45,10 +44,7 @@ namespace MissileCommand
         public static GradientStopCollection toGradientStops(FSharpList<Tuple<Color, double>> stops)
         {
             GradientStopCollection gradientStopCollection = new GradientStopCollection();
-            // A second name for the same collection is handed to the adder, so stops appended
-            // there show up in the returned collection.
-            GradientStopCollection gradientStopCollection2 = gradientStopCollection;
-            ListModule.Iterate<GradientStop>((FSharpFunc<GradientStop, Unit>) new Resources.GradientStopAdder(gradientStopCollection2), ListModule.Map<Tuple<Color, double>, GradientStop>((FSharpFunc<Tuple<Color, double>, GradientStop>) new Resources.GradientStopFactory(), stops));
+            ListModule.Iterate<GradientStop>(new Resources.GradientStopAdder(gradientStopCollection), ListModule.Map<Tuple<Color, double>, GradientStop>(new Resources.GradientStopFactory(), stops));
             return gradientStopCollection;
         }
 
@@ -121,29 +117,27 @@ namespace MissileCommand
             /// <summary>
             /// The first tuple item becomes X and the second Y.
             /// </summary>
-            public override Unit Invoke(Tuple<double, double> tupledArg1)
+            public override Unit Invoke(Tuple<double, double> xy)
             {
-                double elem0 = tupledArg1.Item1;
-                double elem1 = tupledArg1.Item2;
-                this.coll.Add(new Point(elem0, elem1));
-                return (Unit) null;
+                this.coll.Add(new Point(xy.Item1, xy.Item2));
+                return null;
             }
         }
 
         internal class GradientStopAdder : FSharpFunc<GradientStop, Unit>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public GradientStopCollection objectArg;
+            public GradientStopCollection collection;
 
-            internal GradientStopAdder(GradientStopCollection objectArg)
+            internal GradientStopAdder(GradientStopCollection collection)
             {
-                this.objectArg = objectArg;
+                this.collection = collection;
             }
 
-            public override Unit Invoke(GradientStop arg00)
+            public override Unit Invoke(GradientStop stop)
             {
-                this.objectArg.Add(arg00);
-                return (Unit) null;
+                this.collection.Add(stop);
+                return null;
             }
         }
 
@@ -158,13 +152,11 @@ namespace MissileCommand
             /// Each pair produces a fresh GradientStop, so a stop is never shared between
             /// collections.
             /// </summary>
-            public override GradientStop Invoke(Tuple<Color, double> tupledArg1)
+            public override GradientStop Invoke(Tuple<Color, double> colorAndOffset)
             {
-                Color elem0 = tupledArg1.Item1;
-                double elem1 = tupledArg1.Item2;
                 GradientStop gradientStop = new GradientStop();
-                gradientStop.Color = elem0;
-                gradientStop.Offset = elem1;
+                gradientStop.Color = colorAndOffset.Item1;
+                gradientStop.Offset = colorAndOffset.Item2;
                 return gradientStop;
             }
         }
