@@ -34,7 +34,7 @@ namespace EventBridges
                 this.eventTarget.Startup += eventDelegate;
                 // F# represents the unit value as null, so returning null is the normal result of
                 // a side-effect-only function.
-                return (Unit) null;
+                return null;
             }
         }
 
@@ -56,7 +56,7 @@ namespace EventBridges
             public override Unit Invoke(StartupEventHandler eventDelegate)
             {
                 this.eventTarget.Startup -= eventDelegate;
-                return (Unit) null;
+                return null;
             }
         }
 
@@ -118,15 +118,15 @@ namespace EventBridges
             /// <summary>
             /// The Startup event args are ignored; only the stored application and game are used.
             /// </summary>
-            public override Unit Invoke(StartupEventArgs _arg16)
+            public override Unit Invoke(StartupEventArgs e)
             {
                 // The App sits in a mutable reference cell that may be filled after this object is
                 // built; CheckThis guards against reading it before initialisation completes.
                 App app = LanguagePrimitives.IntrinsicFunctions.CheckThis<App>(this.app.contents);
                 // Setting RootVisual is what makes the game control the visible page content, so
                 // this must run during Startup.
-                app.RootVisual = (UIElement) this.game;
-                return (Unit) null;
+                app.RootVisual = this.game;
+                return null;
             }
         }
 
@@ -144,7 +144,7 @@ namespace EventBridges
             public override Unit Invoke(EventHandler eventDelegate)
             {
                 this.eventTarget.Exit += eventDelegate;
-                return (Unit) null;
+                return null;
             }
         }
 
@@ -162,7 +162,7 @@ namespace EventBridges
             public override Unit Invoke(EventHandler eventDelegate)
             {
                 this.eventTarget.Exit -= eventDelegate;
-                return (Unit) null;
+                return null;
             }
         }
 
@@ -210,13 +210,12 @@ namespace EventBridges
             }
 
             /// <summary>
-            /// Runs when the application exits, releasing whatever the game control holds; the game
-            /// must implement IDisposable or the cast throws.
+            /// Runs when the application exits, releasing whatever the game control holds.
             /// </summary>
-            public override Unit Invoke(EventArgs _arg17)
+            public override Unit Invoke(EventArgs e)
             {
-                ((IDisposable) this.game).Dispose();
-                return (Unit) null;
+                this.game.Dispose();
+                return null;
             }
         }
     }
