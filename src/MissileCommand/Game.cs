@@ -49,22 +49,21 @@ namespace MissileCommand
     }
 
     /// <summary>
-    /// Yields one point per step, each v*time from (x1, y1) towards (x2, y2); velocity 0.5 puts
-    /// step 100 at 50 units out. The steps stop once the distance is covered, and the last point
-    /// is (x2, y2) itself.
+    /// Yields one point per step, each velocity*time from (x1, y1) towards (x2, y2); velocity 0.5
+    /// puts step 100 at 50 units out. The steps stop once the distance is covered, and the last
+    /// point is (x2, y2) itself.
     /// </summary>
     static public IEnumerable<Tuple<double, double>> Path(double x1, double y1, double x2, double y2, double velocity)
     {
-      var v = velocity;
       var dx = x2 - x1;
       var dy = y2 - y1;
-      var maxTime = Math.Sqrt(dx * dx + dy * dy) / v;
+      var maxTime = Math.Sqrt(dx * dx + dy * dy) / velocity;
       var time = 0.0;
       // Atan2 keeps the side of (x2, y2), dx zero included, and gives 0 when both are zero.
       double alpha = Math.Atan2(dy, dx);
       while (time < maxTime) 
       {
-        yield return new Tuple<double, double>(x1 + v * time * Math.Cos(alpha), y1 + v * time * Math.Sin(alpha));
+        yield return new Tuple<double, double>(x1 + velocity * time * Math.Cos(alpha), y1 + velocity * time * Math.Sin(alpha));
         time += 1;
       }
       yield return new Tuple<double, double>(x2, y2);
@@ -173,10 +172,10 @@ namespace MissileCommand
       return IsHit(x, y);
     }
 
-    public bool IsHit(double d, double e)
+    public bool IsHit(double px, double py)
     {
       // Half-open box, so points on the right or bottom edge do not count.
-      return d >= x && d < x+width && e >= y && e < y + height;
+      return px >= x && px < x+width && py >= y && py < y + height;
     }
 
     void fill(IEnumerable<int> ws, IEnumerable<int> hs, Brush brush)
@@ -184,13 +183,13 @@ namespace MissileCommand
       // Stops once w reaches width, so the last block can run past the right edge.
       for (var w = 0; w < width; )
       {
-        var edge_w = SeqModule.Get(Resources.rand.Next(SeqModule.Length(ws)), ws);
-        var c_h = SeqModule.Get(Resources.rand.Next(SeqModule.Length(hs)), hs);
-        var r = new Rectangle {Width = edge_w, Height = c_h, Fill = brush};
+        var blockWidth = SeqModule.Get(Resources.rand.Next(SeqModule.Length(ws)), ws);
+        var blockHeight = SeqModule.Get(Resources.rand.Next(SeqModule.Length(hs)), hs);
+        var r = new Rectangle {Width = blockWidth, Height = blockHeight, Fill = brush};
         // Each block is bottom-aligned to y + height.
-        r.RenderTransform = new TranslateTransform {X = x + w, Y = y + (height - c_h)};
+        r.RenderTransform = new TranslateTransform {X = x + w, Y = y + (height - blockHeight)};
         canvas.Children.Add(r);
-        w += edge_w;
+        w += blockWidth;
       }
     }
   }
