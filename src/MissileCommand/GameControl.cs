@@ -29,12 +29,11 @@ namespace MissileCommand
             this.Width = width;
             this.Height = height;
 
-            var canvas = new Canvas
+            canvas = new Canvas
             {
                 Background = MissileCommand.Resources.skyBrush,
                 Cursor = Cursors.Stylus
             };
-            this.canvas = canvas;
 
             // Ground strip along the bottom 20 pixels; bombs aim at height - 20 so they land on
             // its top edge.
@@ -53,18 +52,18 @@ namespace MissileCommand
 
             // Launcher mound centred at the bottom; player missiles start at (width / 2 - 10,
             // height - 30), just above its peak at height - 40.
-            var mcc = new Polygon
+            var launcher = new Polygon
             {
                 Fill = MissileCommand.Resources.sandBrush
             };
             double w2 = width / 2;
-            mcc.Points = MissileCommand.Resources.toPoints(new[]
+            launcher.Points = MissileCommand.Resources.toPoints(new[]
             {
                 Tuple.Create(w2, height - 40),
                 Tuple.Create(w2 - 40, height),
                 Tuple.Create(w2 + 40, height)
             });
-            add(mcc);
+            add(launcher);
 
             score = 0;
             cities = Microsoft.FSharp.Collections.FSharpList<City>.Empty;
@@ -153,7 +152,7 @@ namespace MissileCommand
 
         internal void remove<T>(T x) where T : UIElement
         {
-            bool success = canvas.Children.Remove(x);
+            canvas.Children.Remove(x);
         }
         #region Game code
 
@@ -199,23 +198,19 @@ namespace MissileCommand
                     new Tuple<double, double>(x, y), e, path.GetEnumerator()),
                 explosions);
 
-            Ellipse ellipse = e.Control;
-            add(ellipse);
+            add(e.Control);
         }
 
         internal void dropBombs(int count)
         {
             for (int i = 1; i <= count; i++)
             {
-            	// Item1 is the start x and Item2 the landing x, both drawn from 0 to width, so
-            	// bombs fall at random angles from the top edge.
-            	var tpl = new Tuple<double, double>(
-                	MissileCommand.Resources.rand.NextDouble() * width,
-                	MissileCommand.Resources.rand.NextDouble() * width);
+                // The start x and the landing x are both drawn from 0 to width, so bombs fall at
+                // random angles from the top edge.
                 fireMissile(
-                	tpl.Item1,
+                	MissileCommand.Resources.rand.NextDouble() * width,
                 	0,
-                	tpl.Item2,
+                	MissileCommand.Resources.rand.NextDouble() * width,
                 	height - 20,
                 	1,
                 	true);
@@ -342,9 +337,8 @@ namespace MissileCommand
             MouseButtonEventHandler fire = (sender, a) =>
             {
                 var p = a.GetPosition(canvas);
-                double x = p.X, y = p.Y;
                 // Speed 2 is twice the bomb speed of 1 set in dropBombs.
-                fireMissile(width / 2 - 10, height - 30, x, y, 2, false);
+                fireMissile(width / 2 - 10, height - 30, p.X, p.Y, 2, false);
             };
             canvas.MouseLeftButtonDown += fire;
             remember(new Disposer(() => canvas.MouseLeftButtonDown -= fire));
